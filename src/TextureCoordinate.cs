@@ -1,0 +1,35 @@
+using UnityEngine;
+
+#pragma warning disable CS0660, CS0661
+
+namespace ChromaPaint
+{
+    public struct TextureCoordinate
+    {
+        public int x;
+        public int y;
+
+        public TextureCoordinate(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public TextureCoordinate(float x, float y)
+        {
+            // The cast truncates toward zero, so 2.9 becomes 2 and -2.9 becomes -2, not -3.
+            this.x = (int) x;
+            this.y = (int) y;
+        }
+
+        /// <summary>
+        /// Example: (0,0) to (3,4) gives 5.
+        /// </summary>
+        public static float Distance(TextureCoordinate a, TextureCoordinate b)
+        {
+            Vector2 fA = new Vector2(a.x, a.y);
+            Vector2 fB = new Vector2(b.x, b.y);
+            return Vector2.Distance(fA, fB);
+        }
+    }
+}
