@@ -171,7 +171,7 @@ namespace ChromaPaint
             for (int i = origin.width; i > 0; i--)
             for (int j = origin.height; j > 0; j--)
             {
-                var col = origin.GetPixel(i, j);
+                var col = origin.GetPixel(i - 1, j - 1);
 
                 if (col.a > threshold)
                 {
@@ -186,7 +186,7 @@ namespace ChromaPaint
             for (int i = origin.height; i > 0; i--)
             for (int j = origin.width; j > 0; j--)
             {
-                var col = origin.GetPixel(j, i);
+                var col = origin.GetPixel(j - 1, i - 1);
 
                 if (col.a > threshold)
                 {

@@ -86,6 +86,24 @@ namespace ChromaPaint.Tests
         }
 
         [Fact]
+        public void TrimCropsToThePixelsOverTheThresholdOrKeepsTheFullSizeWhenNoneIs()
+        {
+            var texture = new Texture2D(6, 5) { wrapMode = TextureWrapMode.Clamp };
+            texture.SetPixel(1, 1, Color.red);
+            texture.SetPixel(3, 2, Color.green);
+
+            texture.Trim(0.5f);
+
+            AssertSize(texture, 3, 2);
+            Assert.Equal(Color.red, texture.GetPixel(0, 0));
+            Assert.Equal(Color.green, texture.GetPixel(2, 1));
+
+            texture = new Texture2D(6, 5);
+            texture.Trim(0.5f);
+            AssertSize(texture, 6, 5);
+        }
+
+        [Fact]
         public void OffsetTextureShiftsAndWrapsRound()
         {
             var texture = Coded(3, 2);
