@@ -479,7 +479,7 @@ namespace ChromaPaint
                         // below.
                         for (var k = 0; k < 3; k++)
                             newPixel[k] = Mathf.Lerp(originalColor[k], color[k] * fillColor[k],
-                                (color.a * currentCookieCol.a) / originalColor.a);
+                                BlendFactor(color.a * currentCookieCol.a, originalColor.a));
 
                         // Alpha rises toward fully opaque by the brush and cookie strength,
                         // whatever the brush colour's alpha.
@@ -491,7 +491,7 @@ namespace ChromaPaint
 
                         for (var k = 0; k < 3; k++)
                             newPixel[k] = Mathf.Lerp(originalColor[k], color[k],
-                                (color.a * currentCookieCol.a) / originalColor.a);
+                                BlendFactor(color.a * currentCookieCol.a, originalColor.a));
 
                         newPixel.a = Mathf.Lerp(originalColor.a, 1, color.a * currentCookieCol.a);
                     }
@@ -507,6 +507,17 @@ namespace ChromaPaint
             // One Apply per stamp uploads the whole texture, so each decal in a streak costs a
             // full upload.
             ImageTarget.Apply();
+        }
+
+        /// <summary>
+        ///     The share of the brush colour in a painted pixel: the brush strength over the alpha the pixel ends with,
+        ///     or none where the brush adds nothing
+        /// </summary>
+        /// <param name="strength"></param>
+        /// <param name="alpha"></param>
+        private static float BlendFactor(float strength, float alpha)
+        {
+            return strength > 0 ? strength / Mathf.Lerp(alpha, 1, strength) : 0;
         }
 
         /// <summary>

@@ -72,6 +72,20 @@ namespace ChromaPaint.Tests
             brush.BeginPaintSession(Brush.ToolMode.Brush, new TextureCoordinate(1, 0));
 
             AssertRow(texture, new Color(0.5f, 0, 0, 0.5f), Color.red);
+
+            // The colour takes its share of the alpha the pixel ends with, and a brush of no strength leaves a
+            // clear pixel as it is.
+            texture = Row(2, new Color(0, 0, 0, 0.25f));
+            texture.SetPixel(1, 0, Color.clear);
+            brush = OnePixelBrush(texture);
+            brush.Color = new Color(1, 0, 0, 0.5f);
+            brush.BeginPaintSession(Brush.ToolMode.Brush, new TextureCoordinate(0, 0));
+            brush.EndPaintSession();
+            brush.Color = Color.clear;
+            brush.FillImage = Row(1, White);
+            brush.BeginPaintSession(Brush.ToolMode.Brush, new TextureCoordinate(1, 0));
+
+            AssertRow(texture, new Color(0.8f, 0, 0, 0.625f), Color.clear);
         }
 
         [Fact]

@@ -36,11 +36,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        ///     Holds value within 0..1; a value that is not a number, such as 0 / 0, gives 0
+        ///     Holds value within 0..1
         /// </summary>
         internal static float Clamp01(float value)
         {
-            return value > 0 ? System.Math.Min(value, 1) : 0;
+            return value < 0 ? 0 : value > 1 ? 1 : value;
         }
     }
 }
