@@ -56,7 +56,7 @@ namespace ChromaPaint
             var origin = (UnityEngine.Texture2D) Object.Instantiate(target);
 
             // Width and height swap before filling. Each new pixel (i,j) reads old (j, h-1-i),
-            // which turns the image a quarter turn. The copy made here is never destroyed.
+            // which turns the image a quarter turn.
             target.Resize(target.height, target.width);
 
             //traverse original pixels and flip them to be rotated
@@ -65,6 +65,7 @@ namespace ChromaPaint
                 target.SetPixel(i, j, origin.GetPixel(j, origin.height - i - 1));
 
             target.Apply();
+            Object.DestroyImmediate(origin);
         }
 
         /// <summary>
@@ -96,6 +97,7 @@ namespace ChromaPaint
             }
 
             target.Apply();
+            Object.DestroyImmediate(origin);
         }
 
         /// <summary>
@@ -120,6 +122,7 @@ namespace ChromaPaint
                         (int) (j / (float) target.height * origin.height)));
 
             target.Apply();
+            Object.DestroyImmediate(origin);
         }
 
         /// <summary>
@@ -208,6 +211,7 @@ namespace ChromaPaint
                 target.SetPixel(i, j, origin.GetPixel(i + xMin, j + yMin));
 
             target.Apply();
+            Object.DestroyImmediate(origin);
         }
 
         /// <summary>
@@ -311,9 +315,9 @@ namespace ChromaPaint
             for (var j = 0; j < target.height; j++)
             {
                 var col = target.GetPixel(i, j);
-                // Every channel, alpha included, is scaled by 1+amount; an amount of -1 gives
-                // black with alpha 0.
-                target.SetPixel(i, j, col + col * amount);
+                // The colour channels are scaled by 1+amount and alpha is kept; an amount of -1
+                // gives black.
+                target.SetPixel(i, j, col + new Color(col.r, col.g, col.b, 0) * amount);
             }
 
             target.Apply();

@@ -130,8 +130,8 @@ namespace ChromaPaint.Tests
             AssertColor(new Color(0.299f, 0.299f, 0.299f, 0.5f), texture.GetPixel(0, 0));
 
             texture = BrushTests.Row(1, new Color(0.2f, 0.4f, 0.8f, 0.5f));
-            texture.ChangeContrast(0.5f);
-            AssertColor(new Color(0.3f, 0.6f, 1, 0.75f), texture.GetPixel(0, 0));
+            texture.ChangeContrast(-0.5f);
+            AssertColor(new Color(0.1f, 0.2f, 0.4f, 0.5f), texture.GetPixel(0, 0));
         }
 
         [Fact]
