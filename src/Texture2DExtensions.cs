@@ -13,7 +13,7 @@ namespace ChromaPaint
         public static void FlipHorizontal(this UnityEngine.Texture2D target)
         {
             //Flip horizontal is a simple matter of swapping y axes
-            var source = (UnityEngine.Texture2D) Object.Instantiate(target);
+            var source = Object.Instantiate(target);
 
             for (var i = 0; i < target.width; i++)
             {
@@ -34,7 +34,7 @@ namespace ChromaPaint
 
         public static void FlipVertical(this UnityEngine.Texture2D target)
         {
-            var source = (UnityEngine.Texture2D) Object.Instantiate(target);
+            var source = Object.Instantiate(target);
 
             for (var i = 0; i < target.width; i++)
             {
@@ -53,7 +53,7 @@ namespace ChromaPaint
         public static void Rotate(this UnityEngine.Texture2D target)
         {
             //Stores the original
-            var origin = (UnityEngine.Texture2D) Object.Instantiate(target);
+            var origin = Object.Instantiate(target);
 
             // Width and height swap before filling. Each new pixel (i,j) reads old (j, h-1-i),
             // which turns the image a quarter turn.
@@ -77,7 +77,7 @@ namespace ChromaPaint
         public static void ChangeCanvasSize(this UnityEngine.Texture2D target, int width, int height)
         {
             //Stores the original for traversal
-            var origin = (UnityEngine.Texture2D) Object.Instantiate(target);
+            var origin = Object.Instantiate(target);
 
             // Resize drops the old pixel data, so the copy taken first is the only source for the
             // loop.
@@ -109,7 +109,7 @@ namespace ChromaPaint
         public static void ChangeImageSize(this UnityEngine.Texture2D target, int width, int height)
         {
             //Stores the original for traversal
-            var origin = (UnityEngine.Texture2D) Object.Instantiate(target);
+            var origin = Object.Instantiate(target);
 
             //Resize the image based on new size
             target.Resize(width, height);
@@ -132,7 +132,7 @@ namespace ChromaPaint
         /// <param name="threshold"></param>
         public static void Trim(this UnityEngine.Texture2D target, float threshold)
         {
-            var origin = (UnityEngine.Texture2D) Object.Instantiate(target);
+            var origin = Object.Instantiate(target);
 
             // These defaults stay in place when no pixel passes the threshold, and the trim then
             // keeps the full size.
@@ -223,7 +223,7 @@ namespace ChromaPaint
         public static void OffsetTexture(this UnityEngine.Texture2D target, int xOffset, int yOffset)
         {
             //Stores the original for traversal
-            var origin = (UnityEngine.Texture2D) Object.Instantiate(target);
+            var origin = Object.Instantiate(target);
 
 
             for (var i = 0; i < target.width; i++)

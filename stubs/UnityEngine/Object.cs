@@ -7,9 +7,9 @@ namespace UnityEngine
         /// <summary>
         ///     Returns a copy of the original
         /// </summary>
-        public static Object Instantiate(Object original)
+        public static T Instantiate<T>(T original) where T : Object
         {
-            return original.Copy();
+            return (T) original.Copy();
         }
 
         /// <summary>
