@@ -15,12 +15,12 @@ namespace ChromaPaint
 
         private bool useFillImage;
 
-        private UnityEngine.Texture2D mainImage;
+        private Texture2D mainImage;
 
-        private UnityEngine.Color color = Color.green;
-        private UnityEngine.Texture2D cookie;
+        private Color color = Color.green;
+        private Texture2D cookie;
 
-        private UnityEngine.Texture2D fillImage;
+        private Texture2D fillImage;
 
         /// <summary>
         ///     True when we are painting.  False otherwise
@@ -105,7 +105,7 @@ namespace ChromaPaint
         ///     A source of fill for our brush to grab from.  Used when using the stipple effect, or plain
         ///     tinting.
         /// </param>
-        public Brush(int size, Color color, UnityEngine.Texture2D imageTarget, UnityEngine.Texture2D fillImage)
+        public Brush(int size, Color color, Texture2D imageTarget, Texture2D fillImage)
         {
             inSession = false;
             useFillImage = true;
@@ -130,7 +130,7 @@ namespace ChromaPaint
         ///     Constructor that sets a default color and size with a given target
         /// </summary>
         /// <param name="imageTarget"></param>
-        public Brush(UnityEngine.Texture2D imageTarget) : this(40, Color.red, imageTarget, null)
+        public Brush(Texture2D imageTarget) : this(40, Color.red, imageTarget, null)
         {
         }
 
@@ -139,7 +139,7 @@ namespace ChromaPaint
         /// </summary>
         /// <param name="imageTarget"></param>
         /// <param name="fillImage"></param>
-        public Brush(UnityEngine.Texture2D imageTarget, UnityEngine.Texture2D fillImage) : this(40, Color.red, imageTarget,
+        public Brush(Texture2D imageTarget, Texture2D fillImage) : this(40, Color.red, imageTarget,
             fillImage)
         {
         }
@@ -147,7 +147,7 @@ namespace ChromaPaint
         /// <summary>
         ///     The main image that the brush will manipulate.
         /// </summary>
-        public UnityEngine.Texture2D ImageTarget
+        public Texture2D ImageTarget
         {
             get => mainImage;
             set => mainImage = value;
@@ -165,7 +165,7 @@ namespace ChromaPaint
         /// <summary>
         ///     Gets or sets the image used as the basis for the brush shape
         /// </summary>
-        public UnityEngine.Texture2D Cookie
+        public Texture2D Cookie
         {
             get => cookie;
             set => cookie = value;
@@ -174,7 +174,7 @@ namespace ChromaPaint
         /// <summary>
         ///     Gets or sets the image used by the stipple tool to decide color values when drawn
         /// </summary>
-        public UnityEngine.Texture2D FillImage
+        public Texture2D FillImage
         {
             get => fillImage;
             set => fillImage = value;

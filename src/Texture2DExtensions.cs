@@ -10,7 +10,7 @@ namespace ChromaPaint
         /// <summary>
         ///     Horizontally flips the image
         /// </summary>
-        public static void FlipHorizontal(this UnityEngine.Texture2D target)
+        public static void FlipHorizontal(this Texture2D target)
         {
             //Flip horizontal is a simple matter of swapping y axes
             var source = Object.Instantiate(target);
@@ -32,7 +32,7 @@ namespace ChromaPaint
             Object.DestroyImmediate(source);
         }
 
-        public static void FlipVertical(this UnityEngine.Texture2D target)
+        public static void FlipVertical(this Texture2D target)
         {
             var source = Object.Instantiate(target);
 
@@ -50,7 +50,7 @@ namespace ChromaPaint
             Object.DestroyImmediate(source);
         }
 
-        public static void Rotate(this UnityEngine.Texture2D target)
+        public static void Rotate(this Texture2D target)
         {
             //Stores the original
             var origin = Object.Instantiate(target);
@@ -74,7 +74,7 @@ namespace ChromaPaint
         /// <param name="target"></param>
         /// <param name="width"></param>
         /// <param name="height"></param>
-        public static void ChangeCanvasSize(this UnityEngine.Texture2D target, int width, int height)
+        public static void ChangeCanvasSize(this Texture2D target, int width, int height)
         {
             //Stores the original for traversal
             var origin = Object.Instantiate(target);
@@ -106,7 +106,7 @@ namespace ChromaPaint
         /// <param name="target"></param>
         /// <param name="width"></param>
         /// <param name="height"></param>
-        public static void ChangeImageSize(this UnityEngine.Texture2D target, int width, int height)
+        public static void ChangeImageSize(this Texture2D target, int width, int height)
         {
             //Stores the original for traversal
             var origin = Object.Instantiate(target);
@@ -130,7 +130,7 @@ namespace ChromaPaint
         /// </summary>
         /// <param name="target"></param>
         /// <param name="threshold"></param>
-        public static void Trim(this UnityEngine.Texture2D target, float threshold)
+        public static void Trim(this Texture2D target, float threshold)
         {
             var origin = Object.Instantiate(target);
 
@@ -220,7 +220,7 @@ namespace ChromaPaint
         /// <param name="target"></param>
         /// <param name="xOffset"></param>
         /// <param name="yOffset"></param>
-        public static void OffsetTexture(this UnityEngine.Texture2D target, int xOffset, int yOffset)
+        public static void OffsetTexture(this Texture2D target, int xOffset, int yOffset)
         {
             //Stores the original for traversal
             var origin = Object.Instantiate(target);
@@ -241,7 +241,7 @@ namespace ChromaPaint
         /// </summary>
         /// <param name="target"></param>
         /// <param name="amount"></param>
-        public static void Brighten(this UnityEngine.Texture2D target, float amount)
+        public static void Brighten(this Texture2D target, float amount)
         {
             for (var i = 0; i < target.width; i++)
             for (var j = 0; j < target.height; j++)
@@ -254,7 +254,7 @@ namespace ChromaPaint
         ///     Inverts the texture's colors, keeping the alpha channel
         /// </summary>
         /// <param name="target"></param>
-        public static void InvertColors(this UnityEngine.Texture2D target)
+        public static void InvertColors(this Texture2D target)
         {
             for (var i = 0; i < target.width; i++)
             for (var j = 0; j < target.height; j++)
@@ -270,7 +270,7 @@ namespace ChromaPaint
         ///     Desaturates the texture by killing saturation exactly.
         /// </summary>
         /// <param name="target"></param>
-        public static void Desaturate(this UnityEngine.Texture2D target)
+        public static void Desaturate(this Texture2D target)
         {
             for (var i = 0; i < target.width; i++)
             for (var j = 0; j < target.height; j++)
@@ -292,7 +292,7 @@ namespace ChromaPaint
         /// <param name="width"></param>
         /// <param name="height"></param>
         /// <param name="color"></param>
-        public static void Reset(this UnityEngine.Texture2D target, int width, int height, UnityEngine.Color color)
+        public static void Reset(this Texture2D target, int width, int height, Color color)
         {
             target.Resize(width, height);
 
@@ -309,7 +309,7 @@ namespace ChromaPaint
         /// </summary>
         /// <param name="target"></param>
         /// <param name="amount"></param>
-        public static void ChangeContrast(this UnityEngine.Texture2D target, float amount)
+        public static void ChangeContrast(this Texture2D target, float amount)
         {
             for (var i = 0; i < target.width; i++)
             for (var j = 0; j < target.height; j++)
@@ -329,7 +329,7 @@ namespace ChromaPaint
         /// </summary>
         /// <param name="target"></param>
         /// <param name="source"></param>
-        public static void MakeTexturePixelsIdentical(this UnityEngine.Texture2D target, UnityEngine.Texture2D source)
+        public static void MakeTexturePixelsIdentical(this Texture2D target, Texture2D source)
         {
             // Resize must come first so that the pixel count matches the array SetPixels receives.
             target.Resize(source.width, source.height);
