@@ -395,14 +395,14 @@ namespace ChromaPaint
 
                         //Set offset to be the drag direction, to smear the pixels
                         var smearXOffset = lastPastePosition.x - position.x;
-                        var smearyOffset = lastPastePosition.y - position.y;
+                        var smearYOffset = lastPastePosition.y - position.y;
 
                         //handle whether or not we should do precise smears, which is slow and dragged, or just use the fast brush
                         if (precisionLevel == PrecisionMode.Precise)
                             PaintDecalCloneStreak(lastPastePosition.x, lastPastePosition.y, position.x, position.y,
-                                smearXOffset, smearyOffset, decalCount);
+                                smearXOffset, smearYOffset, decalCount);
                         else
-                            PaintDecalClone(position.x, position.y, smearXOffset, smearyOffset);
+                            PaintDecalClone(position.x, position.y, smearXOffset, smearYOffset);
                         break;
                 }
 
