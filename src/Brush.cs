@@ -231,10 +231,6 @@ namespace ChromaPaint
         public bool InSession
         {
             get => inSession;
-            private set
-            {
-                // ignored
-            }
         }
 
         /// <summary>
@@ -557,9 +553,8 @@ namespace ChromaPaint
                         cookie.GetPixel((int) (uMap * cookie.width), (int) (vMap * cookie.height));
 
                     //simple lerp
-                    var lerpVal = currentCookieCol.a;
                     var newPixel = Color.Lerp(originalColor,
-                        new Color(originalColor.r, originalColor.g, originalColor.b, 0), lerpVal * color.a);
+                        new Color(originalColor.r, originalColor.g, originalColor.b, 0), currentCookieCol.a * color.a);
 
                     //Ignore the texture's alpha channel if we aren' allowed to change it
                     if (lockAlpha)
@@ -612,8 +607,7 @@ namespace ChromaPaint
                     // not bounds-checked even under clamp.
                     var offsetCol = ImageTarget.GetPixel(xFinalPosition + xOffset, yFinalPosition + yOffset);
 
-                    var lerpVal = currentCookieCol.a;
-                    var newPixel = Color.Lerp(originalColor, offsetCol, lerpVal * color.a);
+                    var newPixel = Color.Lerp(originalColor, offsetCol, currentCookieCol.a * color.a);
 
                     //Block on what the alpha channel should be
                     if (lockAlpha)

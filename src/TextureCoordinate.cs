@@ -1,7 +1,5 @@
 using UnityEngine;
 
-#pragma warning disable CS0660, CS0661
-
 namespace ChromaPaint
 {
     public struct TextureCoordinate
@@ -27,9 +25,7 @@ namespace ChromaPaint
         /// </summary>
         public static float Distance(TextureCoordinate a, TextureCoordinate b)
         {
-            Vector2 fA = new Vector2(a.x, a.y);
-            Vector2 fB = new Vector2(b.x, b.y);
-            return Vector2.Distance(fA, fB);
+            return Vector2.Distance(new Vector2(a.x, a.y), new Vector2(b.x, b.y));
         }
     }
 }
